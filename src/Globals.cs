@@ -2,13 +2,9 @@ using System;
 using System.IO;
 using FarseerPhysics.Dynamics;
 using FarseerPhysics.Factories;
-using FarseerPhysics.Collision;
-using FarseerPhysics.Common;
 using Microsoft.Xna.Framework;
 #region Using Statements
 using ProjectMercury;
-using ProjectMercury.Emitters;
-using ProjectMercury.Modifiers;
 using ProjectMercury.Renderers;
 using EasyStorage;
 #endregion

@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Media;
 using System.Threading;
 
 #if WINDOWS_PHONE
-using Microsoft.Devices;
 #endif
 
 namespace SylaVio

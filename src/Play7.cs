@@ -4,17 +4,13 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Input.Touch;
 using FarseerPhysics.Dynamics;
-using FarseerPhysics.Common;
 using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework.Content;
-using FarseerPhysics.DebugViews;
-using Microsoft.Xna.Framework.Storage;
 using EasyStorage;
 using System.Xml.Serialization;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Audio;
-using FarseerPhysics.Collision;
 
 namespace SylaVio
 {

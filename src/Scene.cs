@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using FarseerPhysics;
 using FarseerPhysics.Dynamics;
-using FarseerPhysics.Collision.Shapes;
 using FarseerPhysics.Factories;
 
 namespace SylaVio
