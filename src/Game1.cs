@@ -115,6 +115,7 @@ namespace SylaVio
             int nContinue;
             float fElapsedSeconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
             Globals.Effect.Update(fElapsedSeconds);
+            Music.Update(gameTime);
 
             switch (m_nGameSelection)
             {

@@ -169,6 +169,7 @@ namespace SylaVio
             m_nShrinkTime += objGameTime.ElapsedGameTime.Milliseconds;
             if (m_nShrinkTime >= 200)
             {
+                m_nShrinkTime = 0;
                 m_fShrinkFactor += m_fShrinkDir;
                 if (m_fShrinkFactor < 0.9f || m_fShrinkFactor > 1.1f)
                 {
@@ -193,7 +194,8 @@ namespace SylaVio
 
             if (TrialMode.Show)
             {
-                TrialMode.Update(objGameTime);
+                if (TrialMode.Update(objGameTime) == 1)
+                    Purchase(GamePad.GetState(Globals.PlayerInd));
                 return 0;
             }
 
