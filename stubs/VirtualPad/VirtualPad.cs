@@ -16,7 +16,8 @@ namespace SylaVio.VirtualPad
 {
     /// <summary>
     /// A game component that plays a pad script through an SDL virtual game controller. A frame
-    /// is one Update of the component; the component's Draw runs after the game has drawn.
+    /// is one drawn frame: SDL reads the pad once a frame, however many updates the game runs
+    /// to catch up. The component's Draw runs after the game has drawn.
     /// </summary>
     public class PadScript : Microsoft.Xna.Framework.DrawableGameComponent
     {
@@ -88,6 +89,7 @@ namespace SylaVio.VirtualPad
         bool m_bAttached;
         bool m_bConnected;
         bool m_bFinished;
+        bool m_bDrawn;
         int m_nConnectFrames;
         int m_nHoldFrames;
         int m_nWaitFrames;
@@ -130,6 +132,12 @@ namespace SylaVio.VirtualPad
         public override void Update(GameTime gameTime)
         {
             base.Update(gameTime);
+
+            if (!m_bDrawn)
+            {
+                return;
+            }
+            m_bDrawn = false;
 
             if (m_bFinished)
             {
@@ -184,6 +192,7 @@ namespace SylaVio.VirtualPad
         public override void Draw(GameTime gameTime)
         {
             base.Draw(gameTime);
+            m_bDrawn = true;
 
             if (m_strShotFile == null)
             {
