@@ -22,9 +22,10 @@ namespace Tests
         public static bool Trial = false;
 
         /// <summary>
-        /// Each step is a pad script line, an Action run on the game's thread when the pad reaches
-        /// it, or a Func giving the line to play from the game's state at that point. The game
-        /// closes after the last step.
+        /// Each step is a pad script line (or an array of them, such as Enter gives), an Action run
+        /// on the game's thread when the pad reaches it, a Func giving the line to play from the
+        /// game's state at that point, or a Func&lt;Game1, bool&gt; that holds the script until it
+        /// is true. The game closes after the last step.
         /// </summary>
         public static Game1 Play(params object[] objSteps)
         {
@@ -53,7 +54,8 @@ namespace Tests
             int nCell = nGame > 4 ? nGame : nGame - 1;
             List<string> objSteps = new List<string> { "start", "wait 5" };
             objSteps.AddRange(Enumerable.Repeat("down", nCell / 3));
-            objSteps.AddRange(Enumerable.Repeat("right", nCell % 3));
+            // From cell 3 one step right hops the centre to cell 5.
+            objSteps.AddRange(Enumerable.Repeat("right", nCell == 5 ? 1 : nCell % 3));
             objSteps.AddRange(new[] { "a", "wait 5" });
             return objSteps.ToArray();
         }
@@ -99,11 +101,18 @@ namespace Tests
         {
             private readonly Game1 m_objGame;
             private readonly Queue<object> m_objSteps;
+            private int m_nWaited;
 
             public Steps(Game1 objGame, object[] objSteps)
             {
                 m_objGame = objGame;
-                m_objSteps = new Queue<object>(objSteps);
+                m_objSteps = new Queue<object>();
+                foreach (object objStep in objSteps)
+                {
+                    string[] strLines = objStep as string[];
+                    foreach (object objLine in strLines ?? new[] { objStep })
+                        m_objSteps.Enqueue(objLine);
+                }
             }
 
             public override string ReadLine()
@@ -112,6 +121,19 @@ namespace Tests
                     ((Action<Game1>)m_objSteps.Dequeue())(m_objGame);
                 if (m_objSteps.Count == 0)
                     return null;
+                Func<Game1, bool> objUntil = m_objSteps.Peek() as Func<Game1, bool>;
+                if (objUntil != null)
+                {
+                    if (!objUntil(m_objGame))
+                    {
+                        if (++m_nWaited > 1800)
+                            throw new TimeoutException("The game never reached the state waited for.");
+                        return "wait 1";
+                    }
+                    m_nWaited = 0;
+                    m_objSteps.Dequeue();
+                    return ReadLine();
+                }
                 object objStep = m_objSteps.Dequeue();
                 Func<Game1, string> objLine = objStep as Func<Game1, string>;
                 return objLine != null ? objLine(m_objGame) : (string)objStep;
