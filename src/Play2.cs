@@ -359,7 +359,7 @@ namespace SylaVio
 
                 // attempt to move the selected square toward the 
                 // empty square if it is adjacent
-                if(this.m_bScrambling == false &&
+                if(this.m_bScrambling == false && this.m_bMoving == false &&
                     DoIHaveAdjacentBlanks(this.m_nGrid[this.m_nSelectedSquare]) == true)
                 {
                     StartMove(this.m_nGrid[this.m_nSelectedSquare]);
@@ -385,6 +385,7 @@ namespace SylaVio
                     // reset the game here.
                     // the X button was released so process as a click
                     this.m_bScrambling = false;
+                    this.m_bMoving = false;
 
                     System.Threading.Thread.Sleep(500);
 

@@ -214,9 +214,8 @@ namespace SylaVio
                 SoundEffects.PlayClickSound();
                 m_objTicTacToe.PlacePiece(row, col, m_nHumanPieceType);
 
-                // The draw is tested before the human win. A move that both fills the board and
-                // wins reports a cats game.
-                if (m_objTicTacToe.IsACatsGame())
+                // A move that both fills the board and wins reports the win, not a cats game.
+                if (m_objTicTacToe.IsACatsGame() && !m_objTicTacToe.DidASideWin(m_nHumanPieceType))
                 {
                     m_bGameOver = true;
                     m_strInstruction2 = "That was a cats game.";
@@ -239,7 +238,7 @@ namespace SylaVio
                     m_objTicTacToe.GetMove(ref row, ref col, m_objTicTacToe.Data, m_nHumanPieceType == X_PIECE ? O_PIECE : X_PIECE);
                     m_objTicTacToe.PlacePiece(row, col, m_nHumanPieceType == X_PIECE ? O_PIECE : X_PIECE);
 
-                    if (m_objTicTacToe.IsACatsGame())
+                    if (m_objTicTacToe.IsACatsGame() && !m_objTicTacToe.DidASideWin(m_nHumanPieceType == X_PIECE ? O_PIECE : X_PIECE))
                     {
                         m_strInstruction2 = "That was a cats game.";
                     }
