@@ -125,9 +125,9 @@ namespace SylaVio
 
             while (true)
             {
-                // The upper bound is exclusive, so values run 0..50 and the last card image is
-                // never dealt.
-                int nNumber = rand.Next(0, 51);
+                // The upper bound is exclusive, so 52 lets values run 0..51 and every card image
+                // can be dealt.
+                int nNumber = rand.Next(0, 52);
                 if (bCards[nNumber] == false)
                 {
                     int nRow, nCol;
@@ -408,7 +408,7 @@ namespace SylaVio
                     m_nAnimationDir = -m_nAnimationDir;
                     m_nAnimationWidth += m_nAnimationDir;
                 }
-                else if (m_nAnimationDir > 0 && m_nAnimationWidth >= m_objBacks[0].Width)
+                else if (m_nAnimationDir > 0 && m_nAnimationWidth >= (m_objBacks[0].Width * 132) / 100)
                 {
                     m_nAnimationDir = 0;
                     m_bAnimating[m_nAnimationRow, m_nAnimationCol] = false;
@@ -418,7 +418,7 @@ namespace SylaVio
             m_nWaitForCardCheck -= objGameTime.ElapsedGameTime.Milliseconds;
             // Waits for both the delay and the end of the animation, so the second card is face up
             // before the comparison.
-            if (m_nCardsRolled >= 2 && m_nWaitForCardCheck <= 0 && !IsAnyoneAnimating())
+            if (m_nCardsRolled >= 2 && m_nWaitForCardCheck <= 0 && !IsAnyoneAnimated())
             {
                 CheckForMatch();
                 m_nCardsRolled = 0;
