@@ -92,6 +92,7 @@ namespace SylaVio
             int nClosest = 1000000;
             do
             {
+                nClosest = 1000000;
                 x = rnd.Next() % (m_nRetBoundsRight - m_nRetBoundsLeft);
                 x += m_nRetBoundsLeft;
                 y = rnd.Next() % (m_nRetBoundsBottom - m_nRetBoundsTop);
@@ -100,13 +101,13 @@ namespace SylaVio
                 int a = 0; int b = 0; int c = 0;
                 for (int i = 0; i < m_nBallCount; i++)
                 {
-                    pos2 = m_objBalls[i].Position;
+                    pos2 = m_objBalls[i].Position * Globals.MeterInPixels;
                     a = (int)pos2.X - x; b = (int)pos2.Y - y;
                     c = (int)System.Math.Sqrt(a * a + b * b);
                     if (c < nClosest)
                         nClosest = c;
                 }
-                pos2 = m_objReticleBall.Position;
+                pos2 = m_objReticleBall.Position * Globals.MeterInPixels;
                 a = (int)pos2.X - x; b = (int)pos2.Y - y;
                 c = (int)System.Math.Sqrt(a * a + b * b);
                 if (c < nClosest)
@@ -441,7 +442,7 @@ namespace SylaVio
             // metres for the physics world.
             if (nOrigX != m_nRetX || nOrigY != m_nRetY)
             {
-                Vector2 pos2 = new Vector2((float)nOrigX / Globals.MeterInPixels, (float)nOrigY / Globals.MeterInPixels);
+                Vector2 pos2 = new Vector2((float)m_nRetX / Globals.MeterInPixels, (float)m_nRetY / Globals.MeterInPixels);
                 m_objReticleBall.Position = pos2;
             }
             return (0);

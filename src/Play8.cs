@@ -177,6 +177,7 @@ namespace SylaVio
             y2 = -2;
             y3 = -3;
             m_nBallCounter = 0;
+            m_nWaitToLaunchBall = 0;
             ResetPaddles();
             InitBall();
             m_nScore[0] = m_nScore[1] = 0;
