@@ -1,0 +1,80 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using FarseerPhysics.Dynamics;
+using Microsoft.Xna.Framework;
+using SylaVio;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// Dodger (Play7a) as Game1 runs it: the reticle ball on the stick, and where touching the
+    /// target puts the target and the new ball.
+    /// </summary>
+    public class DodgerTests
+    {
+        /// <summary>
+        /// A Random whose Next() hands out the given values first.
+        /// </summary>
+        private class Rigged : Random
+        {
+            private readonly Queue<int> m_objValues;
+
+            public Rigged(params int[] nValues)
+            {
+                m_objValues = new Queue<int>(nValues);
+            }
+
+            public override int Next()
+            {
+                return m_objValues.Count > 0 ? m_objValues.Dequeue() : base.Next();
+            }
+        }
+
+        private static Vector2 Pixels(Body objBody)
+        {
+            return objBody.Position * Globals.MeterInPixels;
+        }
+
+        [Fact]
+        public void OnePushMovesTheReticleBodyWithTheReticle()
+        {
+            // The reticle starts at the centre and steps 15 px each frame the stick is held.
+            Game1 objGame = GameRun.Play(GameRun.Enter(7), "lright 1");
+            object objDodger = GameRun.Screen(objGame);
+            int nRetX = GameRun.Get<int>(objDodger, "m_nRetX");
+            Assert.True(nRetX > Globals.ScreenWidth / 2);
+            Assert.Equal(new Vector2(nRetX, GameRun.Get<int>(objDodger, "m_nRetY")),
+                Pixels(GameRun.Get<Body>(objDodger, "m_objReticleBall")));
+        }
+
+        [Fact]
+        public void TouchingTheTargetPutsNeitherItNorTheNewBallOnTheReticle()
+        {
+            // The target is put on the reticle. Each of the two searches for an open spot that
+            // follow (the target's new spot, then the new ball's) is offered the reticle's own
+            // spot twice before a far corner of the slate.
+            Action<Game1> objTouch = g =>
+            {
+                object objDodger = GameRun.Screen(g);
+                int nLeft = GameRun.Get<int>(objDodger, "m_nRetBoundsLeft");
+                int nTop = GameRun.Get<int>(objDodger, "m_nRetBoundsTop");
+                int nRight = GameRun.Get<int>(objDodger, "m_nRetBoundsRight");
+                int nBottom = GameRun.Get<int>(objDodger, "m_nRetBoundsBottom");
+                Body objReticle = GameRun.Get<Body>(objDodger, "m_objReticleBall");
+                int nX = (int)Pixels(objReticle).X - nLeft, nY = (int)Pixels(objReticle).Y - nTop;
+                GameRun.Set(objDodger, "rnd", new Rigged(nX, nY, nX, nY, 60, 50,
+                    nX, nY, nX, nY, nRight - nLeft - 60, nBottom - nTop - 50));
+                GameRun.Get<Body[]>(objDodger, "m_objBalls")[0].Position = objReticle.Position;
+            };
+            Game1 objGame = GameRun.Play(GameRun.Enter(7), "x", "wait 5", objTouch, "wait 2");
+            object objDodger = GameRun.Screen(objGame);
+            Assert.Equal(String.Empty, GameRun.Get<string>(objDodger, "m_strGameOver"));
+            Assert.Equal(2, GameRun.Get<int>(objDodger, "m_nBallCount"));
+            Vector2 vReticle = Pixels(GameRun.Get<Body>(objDodger, "m_objReticleBall"));
+            foreach (Body objBall in GameRun.Get<Body[]>(objDodger, "m_objBalls").Take(2))
+                Assert.True(Vector2.Distance(Pixels(objBall), vReticle) >= 45);
+        }
+    }
+}
