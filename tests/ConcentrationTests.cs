@@ -65,5 +65,33 @@ namespace Tests
             Assert.True(GameRun.Get<bool[,]>(objPlay, "m_bRolled")[0, 0]);
             Assert.Equal(GameRun.Get<int[,]>(objPlay, "m_nCardW")[0, 0], GameRun.Get<int>(objPlay, "m_nAnimationWidth"));
         }
+
+        [Fact]
+        public void StickAndAFlipTheLastPairWhichIsCheckedOnceBothShowThenXDealsAgain()
+        {
+            Play4 objPlay = null;
+            GameRun.Play(InConcentration(
+                (Action<Game1>)(objGame =>
+                {
+                    // A deal down to its last pair, at (0,0) and (1,1).
+                    objPlay = (Play4)GameRun.Screen(objGame);
+                    int[,] nGrid = GameRun.Get<int[,]>(objPlay, "m_nGrid");
+                    int nCard = nGrid[0, 0];
+                    Array.Clear(nGrid);
+                    nGrid[0, 0] = nGrid[1, 1] = nCard;
+                }),
+                "a", "ldown", "lright", "a",
+                (Func<Game1, bool>)(g => GameRun.Get<bool[,]>(objPlay, "m_bRolled")[1, 1]),
+                (Action<Game1>)(g => Assert.Equal(string.Empty, GameRun.Get<string>(objPlay, "m_strInstruction2"))),
+                (Func<Game1, bool>)(g => GameRun.Get<int>(objPlay, "m_nCardsRolled") == 0),
+                (Action<Game1>)(g =>
+                {
+                    Assert.Equal("Very nice, you win!", GameRun.Get<string>(objPlay, "m_strInstruction2"));
+                    Assert.Equal(1, GameRun.Get<int>(objPlay, "m_nScore"));
+                }),
+                "x"));
+            Assert.Equal("New Game", GameRun.Get<string>(objPlay, "m_strInstruction2"));
+            Assert.DoesNotContain(0, GameRun.Get<int[,]>(objPlay, "m_nGrid").Cast<int>());
+        }
     }
 }

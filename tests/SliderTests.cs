@@ -53,5 +53,26 @@ namespace Tests
                 (Action<Game1>)AssertEveryTileOnce,
             }).ToArray());
         }
+
+        [Fact]
+        public void StickAndASlideTheLastTileOutAndBackToCompleteThenXChangesThePicture()
+        {
+            int nPicture = 0;
+            Func<Game1, int[]> objGrid = g => GameRun.Get<int[]>(GameRun.Screen(g), "m_nGrid");
+            Func<Game1, bool> objStill = g => !GameRun.Get<bool>(GameRun.Screen(g), "m_bMoving");
+            // The box goes down from tile 1 to tile 7 and right to tile 8, which A slides right
+            // into the blank; the box follows it, and A slides it back.
+            Game1 objGame = GameRun.Play(GameRun.Enter(2), "ldown", "ldown", "lright", "a",
+                (Func<Game1, bool>)(g => objStill(g) && objGrid(g)[8] == 8), "a",
+                (Func<Game1, bool>)(g => objStill(g) && objGrid(g)[7] == 8),
+                (Action<Game1>)(g =>
+                {
+                    Assert.Equal("Complete", GameRun.Get<string>(GameRun.Screen(g), "m_strComplete"));
+                    nPicture = GameRun.Get<int>(GameRun.Screen(g), "m_nPuzzlePiece");
+                }),
+                "x");
+            // On a solved board the third button is Change: X loads the next picture.
+            Assert.Equal(nPicture % 8 + 1, GameRun.Get<int>(GameRun.Screen(objGame), "m_nPuzzlePiece"));
+        }
     }
 }

@@ -33,5 +33,28 @@ namespace Tests
                     Assert.Equal(strReport, GameRun.Get<string>(GameRun.Screen(objGame), "m_strInstruction2"))),
             }).ToArray());
         }
+
+        [Fact]
+        public void RightStickAndAPlaceTheComputerAnswersAndXStartsANewRound()
+        {
+            TicTacToe objBoard = null;
+            Func<char, int> objCount = c => objBoard.Data.Cast<int>().Count(n => n == c);
+            string strNewRound = null;
+            GameRun.Play(GameRun.Enter(3), "rdown", "rright", "a",
+                (Action<Game1>)(g =>
+                {
+                    // The first round: the player is X and goes first, into the centre.
+                    object objPlay3 = GameRun.Screen(g);
+                    objBoard = GameRun.Get<TicTacToe>(objPlay3, "m_objTicTacToe");
+                    Assert.Equal('X', objBoard.Data[1, 1]);
+                    Assert.Equal(1, objCount('O'));
+                    Assert.Equal("It is now your turn.", GameRun.Get<string>(objPlay3, "m_strInstruction2"));
+                }),
+                "x",
+                (Action<Game1>)(g => strNewRound = GameRun.Get<string>(GameRun.Screen(g), "m_strInstruction2")));
+            // A cleared board, holding only the computer's first piece when it goes first.
+            Assert.StartsWith("You go", strNewRound);
+            Assert.Equal(strNewRound.Contains("second") ? 1 : 0, objCount('X') + objCount('O'));
+        }
     }
 }
