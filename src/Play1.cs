@@ -26,7 +26,6 @@ namespace SylaVio
 		int m_nInsuranceBet;
 		int nExtraWidth = 15;
 		Texture2D m_objFeltBackground;
-		int m_nSelectedBack;
 		int m_nRegion2Touch = -1; // -1 no touch, 0 no region touched, 1+ region touched
 		Texture2D[] m_objButtons = new Texture2D[2];
 		int[] m_nButtonX = new int[2];
@@ -1242,8 +1241,8 @@ namespace SylaVio
 				// m_bOKToShowDealerHoleCard is set.
 				if (nLoop == 0 && !m_bOKToShowDealerHoleCard)
 				{
-					objSpriteBatch.Draw(m_objBacks[m_nSelectedBack],
-							new Rectangle(y, x, (int)m_objBacks[m_nSelectedBack].Width * 3 / 2, (int)m_objBacks[m_nSelectedBack].Height * 3 / 2),
+					objSpriteBatch.Draw(m_objBacks[m_nCardBack],
+							new Rectangle(y, x, (int)m_objBacks[m_nCardBack].Width * 3 / 2, (int)m_objBacks[m_nCardBack].Height * 3 / 2),
 						Color.White);
 				}
 				else
