@@ -817,15 +817,15 @@ namespace SylaVio
 							int n1 = m_nDealerHand[0]%13;
 							if (n1 == 12)
 							{
-								while (m_nDeck[m_nCardsDealt] >= 8 &&
-									m_nDeck[m_nCardsDealt] < 12)
+								while (m_nDeck[m_nCardsDealt] % 13 >= 8 &&
+									m_nDeck[m_nCardsDealt] % 13 < 12)
 								{
 									m_nCardsDealt++;
 								}
 							}
 							else if (n1 >= 8)
 							{
-								while (m_nDeck[m_nCardsDealt] == 12)
+								while (m_nDeck[m_nCardsDealt] % 13 == 12)
 								{
 									m_nCardsDealt++;
 								}
