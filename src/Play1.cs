@@ -748,7 +748,8 @@ namespace SylaVio
 						// so it works in $1 increments?
 					}
 					// Chips move from the bankroll to the insurance pile from largest to smallest.
-					// nLoop counts the amount still to place.
+					// nLoop counts the amount still to place. One pass places all the chips can make, so the
+					// loop ends after it; a rest they cannot make (say $1 with no $1 chips) stays unplaced.
 					for (int nLoop = m_nInsuranceBet; nLoop > 0; )
 					{
 						while (nLoop >= 100 && m_nChipCount[3] > 0)
@@ -775,6 +776,7 @@ namespace SylaVio
 							m_nInsChipCount[0]++;
 							nLoop--;
 						}
+						break;
 					}
 					SoundEffects.PlayCardGameSound(157);
 				}
