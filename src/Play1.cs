@@ -364,7 +364,7 @@ namespace SylaVio
 					SoundEffects.PlayCardGameSound(157);
 				}
 			}
-			else if (m_bPlayerPlayingHand)
+			else if (m_bPlayerPlayingHand && m_nAfterPlayerPlaysTime <= 0) // not in the pause after Stand or Double
 			{
 				PlayButtonSelected(m_nSelectedPlay);
 			}
