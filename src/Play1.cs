@@ -444,9 +444,10 @@ namespace SylaVio
 						{
 							SoundEffects.PlayCardGameSound(54);
 						}
-						// The round ends on a bust without a split or on the second split hand. A
-						// bust on the first split hand moves play to the second hand.
-						if ((m_nPlayerCards2 > 0 && m_nWhichSplit == 1) || m_nPlayerCards2 == 0)
+						// The round ends on a bust without a split or on the second split hand when the first
+						// busted too. A bust on the first split hand moves play to the second hand; a bust on
+						// the second with the first still standing lets the dealer play to settle the first.
+						if ((m_nPlayerCards2 > 0 && m_nWhichSplit == 1 && EvaluateHand(m_nPlayerHand1, m_nPlayerCards1) > 21) || m_nPlayerCards2 == 0)
 						{
 							ClearBettingChips();
 							m_bPlayerPlayingHand = false;
@@ -455,6 +456,10 @@ namespace SylaVio
 						else if (m_nPlayerCards2 > 0 && m_nWhichSplit == 0)
 						{
 							m_nWhichSplit = 1;
+						}
+						else
+						{
+							m_nAfterPlayerPlaysTime = 2000;
 						}
 					}
 					break;
@@ -892,11 +897,11 @@ namespace SylaVio
 					nDealerScore = EvaluateHand(m_nDealerHand, m_nDealerCards);
 					if (nDealerScore > 21) 
 					{
-						// dealer busts and player wins
+						// dealer busts and player wins (a busted split hand stays lost: only the other half pays)
 						SoundEffects.PlayCardGameSound(53);
 						m_bDealerPlayingHand = false;
 						m_bOKToShowDealerHoleCard = true;
-						AddToChipStack(m_nCurrentBet * 2);
+						AddToChipStack(EvaluateHand(m_nPlayerHand1, m_nPlayerCards1) > 21 || EvaluateHand(m_nPlayerHand2, m_nPlayerCards2) > 21 ? m_nCurrentBet : m_nCurrentBet * 2);
 						ClearBettingChips();
 						ResetButtonsForStart();
 					}
@@ -970,13 +975,14 @@ namespace SylaVio
 							// sound.
 							int m_nFirstHand = 0;
 							// STAND off.
-							// player busted to much to have to do this
+							// each hand settles on its own half of the bet: a bust loses, a push returns
+							// the half, a win returns double the half (m_nCurrentBet)
 							// evaluate the bets
 							if (nDealerScore == nPlayerScore)
 							{
-								AddToChipStack(m_nCurrentBet);
+								AddToChipStack(m_nCurrentBet / 2);
 							}
-							else if (nDealerScore > nPlayerScore)
+							else if (nDealerScore > nPlayerScore || nPlayerScore > 21)
 							{
 								m_nFirstHand = -(m_nCurrentBet / 2);
 							}
@@ -988,9 +994,9 @@ namespace SylaVio
 							nPlayerScore = EvaluateHand(m_nPlayerHand2, m_nPlayerCards2);
 							if (nDealerScore == nPlayerScore)
 							{
-								AddToChipStack(m_nCurrentBet);
+								AddToChipStack(m_nCurrentBet / 2);
 							}
-							else if (nDealerScore > nPlayerScore)
+							else if (nDealerScore > nPlayerScore || nPlayerScore > 21)
 							{
 								m_nFirstHand += -(m_nCurrentBet / 2);
 							}
