@@ -11,8 +11,9 @@ namespace Tests
     /// <summary>
     /// Blackjack (Play1) as Game1 runs it. Card ids run 0-51 with id % 13 the rank: 0-8 are the 2
     /// through the 10, 9-11 the faces, 12 the ace. Each round bets one $5 chip (the chip selected at
-    /// the start) from the stacks {1: 5, 5: 5, 25: 5, 100: 3}, then deals from a rigged deck: player,
-    /// dealer's hole card, player, dealer's up card, then the rest in order.
+    /// the start, unless the round gives its own bet lines) from the stacks {1: 5, 5: 5, 25: 5,
+    /// 100: 3}, then deals from a rigged deck: player, dealer's hole card, player, dealer's up card,
+    /// then the rest in order.
     /// </summary>
     public class BlackjackTests
     {
@@ -24,13 +25,22 @@ namespace Tests
         /// </summary>
         private static object[] Round(int[] nFirst, params object[] objSteps)
         {
+            return Round(new[] { "a" }, nFirst, objSteps);
+        }
+
+        /// <summary>
+        /// As Round, with strBet played between X and the deal to place the bet.
+        /// </summary>
+        private static object[] Round(string[] strBet, int[] nFirst, params object[] objSteps)
+        {
             Action<Game1> objRig = objGame =>
             {
                 int[] nDeck = nFirst.Concat(Enumerable.Range(0, 52).Except(nFirst)).ToArray();
                 GameRun.Set(GameRun.Screen(objGame), "m_nDeck", nDeck);
             };
             Func<Game1, bool> objDealt = objGame => !Get<bool>(objGame, "m_bDealingCards");
-            return GameRun.Enter(1).Concat(new object[] { "x", "a", objRig, "x", objDealt, "wait 2" }).Concat(objSteps).ToArray();
+            return GameRun.Enter(1).Concat(new object[] { "x" }).Concat(strBet)
+                .Concat(new object[] { objRig, "x", objDealt, "wait 2" }).Concat(objSteps).ToArray();
         }
 
         private static T Get<T>(Game1 objGame, string strField)
@@ -131,6 +141,30 @@ namespace Tests
                 Assert.True(Get<bool>(objGame, "m_bPlayerPlayingHand"));
                 Assert.Equal(2, Get<int>(objGame, "m_nPlayerCards1"));
             })));
+        }
+
+        [Fact]
+        public void PlainRoundWonIsPaidIntoTheStacks()
+        {
+            // Stick left to the $25 chip and A, right to the $5 chip and A: a $30 bet. Player 5 and 6
+            // hits a 7 and stands on 18; dealer 10 and 3 draws two 2s and stands on 17.
+            GameRun.Play(Round(new[] { "lleft", "a", "lright", "a" }, new[] { 3, 8, 4, 1, 5, 0, 13 },
+                (Action<Game1>)(objGame =>
+                {
+                    Assert.Equal(30, Get<int>(objGame, "m_nCurrentBet"));
+                    Assert.Equal(new[] { 5, 4, 4, 3 }, Get<int[]>(objGame, "m_nChipCount"));
+                    Assert.Equal(new[] { 0, 1, 1, 0 }, Get<int[]>(objGame, "m_nBetChipCount"));
+                }),
+                "a", "right", "a",
+                (Func<Game1, bool>)(objGame => !Get<bool>(objGame, "m_bPlayerPlayingHand") && !Get<bool>(objGame, "m_bDealerPlayingHand")),
+                (Action<Game1>)(objGame =>
+                {
+                    Assert.Equal(3, Get<int>(objGame, "m_nPlayerCards1"));
+                    Assert.Equal(4, Get<int>(objGame, "m_nDealerCards"));
+                    // The $30 comes back twice over in the chips it was bet with.
+                    Assert.Equal(new[] { 5, 6, 6, 3 }, Get<int[]>(objGame, "m_nChipCount"));
+                    Assert.Equal(new[] { 0, 0, 0, 0 }, Get<int[]>(objGame, "m_nBetChipCount"));
+                })));
         }
 
         [Theory]
