@@ -76,5 +76,74 @@ namespace Tests
             foreach (Body objBall in GameRun.Get<Body[]>(objDodger, "m_objBalls").Take(2))
                 Assert.True(Vector2.Distance(Pixels(objBall), vReticle) >= 45);
         }
+
+        /// <summary>
+        /// The stick line that brings the reticle ball toward ball nBall along the axis where it is
+        /// farther off, 15 px an update; nothing once bDone holds.
+        /// </summary>
+        private static Func<Game1, string> Chase(int nBall, Func<object, bool> bDone)
+        {
+            return g =>
+            {
+                object objDodger = GameRun.Screen(g);
+                if (bDone(objDodger))
+                    return String.Empty;
+                Vector2 vGap = Pixels(GameRun.Get<Body[]>(objDodger, "m_objBalls")[nBall])
+                    - Pixels(GameRun.Get<Body>(objDodger, "m_objReticleBall"));
+                bool bX = Math.Abs(vGap.X) > Math.Abs(vGap.Y);
+                float fGap = bX ? vGap.X : vGap.Y;
+                string strWord = bX ? (fGap < 0 ? "lleft" : "lright") : (fGap < 0 ? "lup" : "ldown");
+                return strWord + " " + Math.Max(1, (int)Math.Abs(fGap) / 30);
+            };
+        }
+
+        /// <summary>
+        /// Notes the score and the ball count right after the update that first scores.
+        /// </summary>
+        private class FirstScore : GameComponent
+        {
+            public int m_nScore, m_nBallCount;
+
+            public FirstScore(Game1 objGame) : base(objGame)
+            {
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                object objDodger = GameRun.Screen((Game1)Game);
+                if (m_nScore == 0)
+                {
+                    m_nScore = GameRun.Get<int>(objDodger, "m_nScore");
+                    m_nBallCount = GameRun.Get<int>(objDodger, "m_nBallCount");
+                }
+            }
+        }
+
+        [Fact]
+        public void TheStickScoresOnTheTargetThenTouchingTheNewBallEndsTheGameWithABurst()
+        {
+            // The stick moves the reticle's physics body onto the bouncing target, then onto the
+            // ball that touch spawned; nothing is placed by hand.
+            FirstScore objFirst = null;
+            Func<object, bool> bScored = d => GameRun.Get<int>(d, "m_nScore") > 0;
+            Func<object, bool> bOver = d => GameRun.Get<string>(d, "m_strGameOver").Length > 0;
+            List<object> objSteps = new List<object> { GameRun.Enter(7), "x", "wait 5" };
+            objSteps.Add((Action<Game1>)(g =>
+            {
+                g.Components.Add(objFirst = new FirstScore(g));
+                // The burst outlives however many updates a slow machine runs a frame.
+                Globals.Effect.Lifetime = 1000f;
+            }));
+            objSteps.AddRange(Enumerable.Repeat<object>(Chase(0, bScored), 15));
+            objSteps.AddRange(Enumerable.Repeat<object>(Chase(1, bOver), 15));
+            objSteps.Add((Func<Game1, bool>)(g => bOver(GameRun.Screen(g))));
+            object objDodger = GameRun.Screen(GameRun.Play(objSteps.ToArray()));
+            Assert.Equal(50, objFirst.m_nScore); // the first touch: 40 + 5 a ball, with the new ball
+            Assert.Equal(2, objFirst.m_nBallCount);
+            Assert.Equal("Game Over", GameRun.Get<string>(objDodger, "m_strGameOver"));
+            Assert.True(GameRun.Get<int>(objDodger, "m_nScore") >= 50);
+            Assert.Equal(GameRun.Get<int>(objDodger, "m_nScore"), GameRun.Get<int>(objDodger, "m_nHighScore"));
+            Assert.True(Globals.Effect.ActiveParticlesCount > 0);
+        }
     }
 }

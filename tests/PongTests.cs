@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using FarseerPhysics.Dynamics;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using SylaVio;
 using Xunit;
 
@@ -63,6 +66,53 @@ namespace Tests
             GameRun.Play(GameRun.Enter(8), "x", "wait 5", objMiss, "x 1", "wait 50");
             Assert.InRange(objWatch.m_nRestartAt - objWatch.m_nMissAt, 1, 45); // within the wait
             Assert.InRange(objWatch.m_fSpeed, objWatch.m_fLaunchSpeed * 0.9f, objWatch.m_fLaunchSpeed * 1.1f);
+        }
+
+        /// <summary>
+        /// The D-pad line that keeps the human's paddle at the end of the field away from the
+        /// ball's half, so the ball gets past it; nothing once bDone holds.
+        /// </summary>
+        private static Func<Game1, string> Dodge(Func<object, bool> bDone)
+        {
+            return g =>
+            {
+                object objPong = GameRun.Screen(g);
+                if (bDone(objPong))
+                    return String.Empty;
+                Body objBall = GameRun.Get<Body>(objPong, "m_objBall");
+                int nTop = GameRun.Get<int[]>(objPong, "m_nPaddleY")[0];
+                int nBottom = nTop + GameRun.Get<Texture2D>(objPong, "m_objPaddle").Height;
+                if (objBall.Position.Y * Globals.MeterInPixels >= Globals.ScreenHeight / 2)
+                    return nTop > GameRun.Get<int>(objPong, "m_nPlayFieldUpperBound") ? "up 10" : "wait 5";
+                return nBottom < GameRun.Get<int>(objPong, "m_nPlayFieldLowerBound") ? "down 10" : "wait 5";
+            };
+        }
+
+        [Fact]
+        public void AMissScoresForTheComputerAndTheTwentyFirstBallEndsTheGame()
+        {
+            int[] nScoreAfterMiss = null;
+            bool bOnAfterMiss = false;
+            Func<object, bool> bMissed = p => GameRun.Get<int>(p, "m_nBallCounter") == 20;
+            Func<object, bool> bOver = p => !GameRun.Get<bool>(p, "m_bGameStarted");
+            List<object> objSteps = new List<object> { GameRun.Enter(8), "x" };
+            objSteps.Add((Func<Game1, bool>)(g => !bOver(GameRun.Screen(g))));
+            // Two balls before the end: the 20th and the 21st.
+            objSteps.Add((Action<Game1>)(g => GameRun.Set(GameRun.Screen(g), "m_nBallCounter", 19)));
+            objSteps.AddRange(Enumerable.Repeat<object>(Dodge(bMissed), 300));
+            objSteps.Add((Func<Game1, bool>)(g => bMissed(GameRun.Screen(g))));
+            objSteps.Add((Action<Game1>)(g =>
+            {
+                nScoreAfterMiss = (int[])GameRun.Get<int[]>(GameRun.Screen(g), "m_nScore").Clone();
+                bOnAfterMiss = !bOver(GameRun.Screen(g));
+            }));
+            objSteps.AddRange(Enumerable.Repeat<object>(Dodge(bOver), 300));
+            objSteps.Add((Func<Game1, bool>)(g => bOver(GameRun.Screen(g))));
+            object objPong = GameRun.Screen(GameRun.Play(objSteps.ToArray()));
+            Assert.Equal(new[] { 0, 1 }, nScoreAfterMiss); // Human, Computer
+            Assert.True(bOnAfterMiss);
+            Assert.Equal(new[] { 0, 2 }, GameRun.Get<int[]>(objPong, "m_nScore"));
+            Assert.Null(GameRun.Get<Body>(objPong, "m_objBall"));
         }
     }
 }
