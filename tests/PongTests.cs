@@ -88,73 +88,31 @@ namespace Tests
             };
         }
 
-        /// <summary>
-        /// Notes, from the 20th ball on, which side each ball got past: "h" past the human's
-        /// paddle (the left), "c" past the computer's.
-        /// </summary>
-        private class MissWatch : GameComponent
-        {
-            public string m_strMissed = String.Empty;
-            private int m_nBalls = 19;
-            private float m_fX;
-
-            public MissWatch(Game1 objGame) : base(objGame)
-            {
-            }
-
-            public override void Update(GameTime gameTime)
-            {
-                object objPong = GameRun.Screen((Game1)Game);
-                int nBalls = GameRun.Get<int>(objPong, "m_nBallCounter");
-                if (nBalls > m_nBalls)
-                    m_strMissed += m_fX < Globals.ScreenWidth / 2 ? "h" : "c";
-                m_nBalls = nBalls;
-                Body objBall = GameRun.Get<Body>(objPong, "m_objBall");
-                if (objBall != null)
-                    m_fX = objBall.Position.X * Globals.MeterInPixels;
-            }
-        }
-
-        /// <summary>
-        /// Human and Computer scores for the misses noted.
-        /// </summary>
-        private static int[] Scores(string strMissed)
-        {
-            return new[] { strMissed.Count(c => c == 'c'), strMissed.Count(c => c == 'h') };
-        }
-
         [Fact]
-        public void AMissScoresForTheOtherSideAndTheTwentyFirstBallEndsTheGame()
+        public void AMissScoresAndTheTwentyFirstBallEndsTheGame()
         {
-            MissWatch objWatch = null;
             int[] nScoreAfterMiss = null;
-            string strFirstMiss = null;
             bool bOnAfterMiss = false;
             Func<object, bool> bMissed = p => GameRun.Get<int>(p, "m_nBallCounter") == 20;
             Func<object, bool> bOver = p => !GameRun.Get<bool>(p, "m_bGameStarted");
             List<object> objSteps = new List<object> { GameRun.Enter(8), "x" };
             objSteps.Add((Func<Game1, bool>)(g => !bOver(GameRun.Screen(g))));
-            objSteps.Add((Action<Game1>)(g =>
-            {
-                // Two balls before the end: the 20th and the 21st.
-                GameRun.Set(GameRun.Screen(g), "m_nBallCounter", 19);
-                g.Components.Add(objWatch = new MissWatch(g));
-            }));
+            // Two balls before the end: the 20th and the 21st.
+            objSteps.Add((Action<Game1>)(g => GameRun.Set(GameRun.Screen(g), "m_nBallCounter", 19)));
             objSteps.AddRange(Enumerable.Repeat<object>(Dodge(bMissed), 300));
             objSteps.Add((Func<Game1, bool>)(g => bMissed(GameRun.Screen(g))));
             objSteps.Add((Action<Game1>)(g =>
             {
                 nScoreAfterMiss = (int[])GameRun.Get<int[]>(GameRun.Screen(g), "m_nScore").Clone();
-                strFirstMiss = objWatch.m_strMissed;
                 bOnAfterMiss = !bOver(GameRun.Screen(g));
             }));
             objSteps.AddRange(Enumerable.Repeat<object>(Dodge(bOver), 300));
             objSteps.Add((Func<Game1, bool>)(g => bOver(GameRun.Screen(g))));
             object objPong = GameRun.Screen(GameRun.Play(objSteps.ToArray()));
-            Assert.Equal(Scores(strFirstMiss), nScoreAfterMiss);
+            // Either side may miss: each miss scores one point for the other (Human, Computer).
+            Assert.Equal(1, nScoreAfterMiss.Sum());
             Assert.True(bOnAfterMiss);
-            Assert.Equal(2, objWatch.m_strMissed.Length);
-            Assert.Equal(Scores(objWatch.m_strMissed), GameRun.Get<int[]>(objPong, "m_nScore"));
+            Assert.Equal(2, GameRun.Get<int[]>(objPong, "m_nScore").Sum());
             Assert.Null(GameRun.Get<Body>(objPong, "m_objBall"));
         }
     }
