@@ -60,7 +60,6 @@ namespace FarseerPhysics.Dynamics
         public Category CollisionCategories
         {
             get { return (Category)Inner.CollisionCategories; }
-            set { Inner.CollisionCategories = (Aether.Category)value; }
         }
     }
 
