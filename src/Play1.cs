@@ -549,37 +549,42 @@ namespace SylaVio
 		}
 		/// <summary>
 		/// Breaks nAmount into chips from largest to smallest and moves them from the bankroll to
-		/// the bet. For example, 30 becomes one 25 and one 5.
+		/// the bet. For example, 30 becomes one 25 and one 5. Only chips the stacks hold are taken;
+		/// a stack that runs out is made good by the change step in AddToChipStack.
 		/// </summary>
 		void AddToBetPot(int nAmount)
 		{
-			while (nAmount >= 100)
+			AddToChipStack(0);
+			while (nAmount >= 100 && m_nChipCount[3] > 0)
 			{
 				m_nChipCount[3]--;
 				m_nBetChipCount[3]++;
 				nAmount -= 100;
 				m_nCurrentBet += 100;
 			}
-			while (nAmount >= 25)
+			while (nAmount >= 25 && m_nChipCount[2] > 0)
 			{
 				m_nChipCount[2]--;
 				m_nBetChipCount[2]++;
 				nAmount -= 25;
 				m_nCurrentBet += 25;
+				AddToChipStack(0);
 			}
-			while (nAmount >= 5)
+			while (nAmount >= 5 && m_nChipCount[1] > 0)
 			{
 				m_nChipCount[1]--;
 				m_nBetChipCount[1]++;
 				nAmount -= 5;
 				m_nCurrentBet += 5;
+				AddToChipStack(0);
 			}
-			while (nAmount >= 1)
+			while (nAmount >= 1 && m_nChipCount[0] > 0)
 			{
 				m_nChipCount[0]--;
 				m_nBetChipCount[0]++;
 				nAmount--;
 				m_nCurrentBet++;
+				AddToChipStack(0);
 			}
 		}
 		/// <summary>

@@ -167,6 +167,22 @@ namespace Tests
                 })));
         }
 
+        [Fact]
+        public void DoubleTakesOnlyChipsTheStacksHold()
+        {
+            // Two $5 chips bet $10; player 5 and 6 against the dealer's 3 up. Before Double the
+            // stacks hold {1: 0, 5: 1, 25: 5, 100: 3}: the second $5 comes from a $25 changed.
+            GameRun.Play(Round(new[] { "a", "a" }, new[] { 3, 8, 4, 1, 5 },
+                (Action<Game1>)(objGame => GameRun.Set(GameRun.Screen(objGame), "m_nChipCount", new[] { 0, 1, 5, 3 })),
+                "down", "a", (Action<Game1>)(objGame =>
+                {
+                    int[] nChips = Get<int[]>(objGame, "m_nChipCount");
+                    Assert.Equal(20, Get<int>(objGame, "m_nCurrentBet"));
+                    Assert.All(nChips, n => Assert.True(n >= 0));
+                    Assert.Equal(420, nChips[0] + 5 * nChips[1] + 25 * nChips[2] + 100 * nChips[3]);
+                })));
+        }
+
         [Theory]
         // Each split hand settles on its own $5: one lost and one won, or both pushed, leave the
         // stacks as they were before the bet. Pair of 8s, dealer 10 in the hole; the split deals
