@@ -28,10 +28,10 @@ namespace SylaVio
 		Texture2D m_objFeltBackground;
 		int m_nRegion2Touch = -1; // -1 no touch, 0 no region touched, 1+ region touched
 		Texture2D[] m_objButtons = new Texture2D[2];
-		int[] m_nButtonX = new int[2];
-		int[] m_nButtonY = new int[2];
-		int[] m_nButtonW = new int[2];
-		int[] m_nButtonH = new int[2];
+		int[] m_nButtonX = new int[3];
+		int[] m_nButtonY = new int[3];
+		int[] m_nButtonW = new int[3];
+		int[] m_nButtonH = new int[3];
 		int[] m_nButtonX2 = new int[4];
 		int[] m_nButtonY2 = new int[4];
 		int[] m_nButtonW2 = new int[4];
@@ -1221,6 +1221,11 @@ namespace SylaVio
 				objSpriteBatch.Draw(m_objButtons[nLoop],
 					new Rectangle(nXStart, 648 - m_objButtons[nLoop].Height - 20, m_objButtons[nLoop].Width, m_objButtons[nLoop].Height),
 				Color.White);
+				// TouchIsInRegion tests the rectangles drawn here.
+				m_nButtonX[nLoop] = nXStart;
+				m_nButtonY[nLoop] = 648 - m_objButtons[nLoop].Height - 20;
+				m_nButtonW[nLoop] = m_objButtons[nLoop].Width;
+				m_nButtonH[nLoop] = m_objButtons[nLoop].Height;
 				nXStart += m_objButtons[nLoop].Width + 20;
 			}
 			DrawChips(198, 592 - m_objChips[0].Height - 30, m_nChipCount, objSpriteBatch, true); // player bankroll

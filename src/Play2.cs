@@ -118,10 +118,10 @@ namespace SylaVio
         /// button is the Quit button. This button simply quits the current round of the
         /// slider game and displays the end round screens.
         /// </summary>
-        private int[] m_nButtonX = new int[2];
-        private int[] m_nButtonY = new int[2];
-        private int[] m_nButtonW = new int[2];
-        private int[] m_nButtonH = new int[2];
+        private int[] m_nButtonX = new int[4];
+        private int[] m_nButtonY = new int[4];
+        private int[] m_nButtonW = new int[4];
+        private int[] m_nButtonH = new int[4];
 
         /// <summary>
         /// This is the picture tile index that has the selected indicator
@@ -646,6 +646,11 @@ namespace SylaVio
                         this.m_objButtons[i].Width,
                         this.m_objButtons[i].Height),
                         Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[i] = pos;
+                m_nButtonY[i] = 648 - m_objButtons[i].Height - 20;
+                m_nButtonW[i] = m_objButtons[i].Width;
+                m_nButtonH[i] = m_objButtons[i].Height;
 
                 pos += this.m_objButtons[i].Width + 20;
             }

@@ -32,13 +32,12 @@ namespace SylaVio
         SpriteFont myFont;
 
         /// <summary>
-        /// These stay all zero, so every button region is the point (0,0) until something fills
-        /// them in.
+        /// The button rectangles that Draw stores for TouchIsInRegion.
         /// </summary>
-        int[] m_nButtonX = new int[2];
-        int[] m_nButtonY = new int[2];
-        int[] m_nButtonW = new int[2];
-        int[] m_nButtonH = new int[2];
+        int[] m_nButtonX = new int[3];
+        int[] m_nButtonY = new int[3];
+        int[] m_nButtonW = new int[3];
+        int[] m_nButtonH = new int[3];
 
         Texture2D[] m_objPieces = new Texture2D[2];
         int m_nHumanPieceType = X_PIECE;
@@ -458,6 +457,11 @@ namespace SylaVio
                                 new Rectangle(x, 648 - m_objButtons[nB1].Height - 20,
                                 m_objButtons[nB1].Width, m_objButtons[nB1].Height),
                                 Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[nB1] = x;
+                m_nButtonY[nB1] = 648 - m_objButtons[nB1].Height - 20;
+                m_nButtonW[nB1] = m_objButtons[nB1].Width;
+                m_nButtonH[nB1] = m_objButtons[nB1].Height;
 
                 x += m_objButtons[nB1].Width + 20;
             }

@@ -48,10 +48,10 @@ namespace SylaVio
 
         Texture2D[] m_objButtons = new Texture2D[2];
 
-        int[] m_nButtonX = new int[2];
-        int[] m_nButtonY = new int[2];
-        int[] m_nButtonW = new int[2];
-        int[] m_nButtonH = new int[2];
+        int[] m_nButtonX = new int[3];
+        int[] m_nButtonY = new int[3];
+        int[] m_nButtonW = new int[3];
+        int[] m_nButtonH = new int[3];
 
         int[,] m_nCardX = new int[3, 6];
         int[,] m_nCardY = new int[3, 6];
@@ -203,8 +203,8 @@ namespace SylaVio
 
         }
         /// <summary>
-        /// Returns the button number starting at 1, or 0 for a miss. It only checks the first two
-        /// buttons, because the position arrays have length 2 and nothing shown fills them.
+        /// Returns the button number starting at 1, or 0 for a miss. It tests the button rectangles
+        /// that Draw stored.
         /// </summary>
         public int TouchIsInRegion(TouchLocation touch)
         {
@@ -526,6 +526,11 @@ namespace SylaVio
             for (c = 0; c < m_objButtons.Length; c++)
             {
                 objSpriteBatch.Draw(m_objButtons[c], new Rectangle(nButtonWidth, 648 - m_objButtons[c].Height - 20, m_objButtons[c].Width, m_objButtons[c].Height), Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[c] = nButtonWidth;
+                m_nButtonY[c] = 648 - m_objButtons[c].Height - 20;
+                m_nButtonW[c] = m_objButtons[c].Width;
+                m_nButtonH[c] = m_objButtons[c].Height;
                 nButtonWidth += m_objButtons[c].Width + 20;
             }
             int nInstructionY = 75;

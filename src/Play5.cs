@@ -50,10 +50,10 @@ namespace SylaVio
         Texture2D m_objReticle;
         Texture2D[] m_objButtons = new Texture2D[2];
 
-        int [] m_nButtonX = new int[2];
-        int [] m_nButtonY = new int[2];
-        int [] m_nButtonW = new int[2];
-        int [] m_nButtonH = new int[2];
+        int [] m_nButtonX = new int[3];
+        int [] m_nButtonY = new int[3];
+        int [] m_nButtonW = new int[3];
+        int [] m_nButtonH = new int[3];
 
         bool m_bShowingHelp = true;
 
@@ -469,6 +469,11 @@ namespace SylaVio
             for (int nButton = 0; nButton < m_objButtons.Length; nButton++)
             {
                 objSpriteBatch.Draw(m_objButtons[nButton], new Rectangle(nLeftLocation, 648 - m_objButtons[nButton].Height - 20, m_objButtons[nButton].Width, m_objButtons[nButton].Height), Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[nButton] = nLeftLocation;
+                m_nButtonY[nButton] = 648 - m_objButtons[nButton].Height - 20;
+                m_nButtonW[nButton] = m_objButtons[nButton].Width;
+                m_nButtonH[nButton] = m_objButtons[nButton].Height;
                 nLeftLocation += m_objButtons[nButton].Width + 20;
             }
 

@@ -46,10 +46,10 @@ namespace SylaVio {
 			private Texture2D m_objShotgunShell;
 			private bool m_bGameStarted;
 			private Texture2D[] m_objButtons = new Texture2D[2];
-			private int[] m_nButtonX = new int[2];
-			private int[] m_nButtonY = new int[2];
-			private int[] m_nButtonW = new int[2];
-			private int[] m_nButtonH = new int[2];
+			private int[] m_nButtonX = new int[3];
+			private int[] m_nButtonY = new int[3];
+			private int[] m_nButtonW = new int[3];
+			private int[] m_nButtonH = new int[3];
 			private ClayPigeon[] m_objClays = new ClayPigeon[2];
 
 			private string m_strInstructions1 = "Before the clays launch";
@@ -101,9 +101,8 @@ namespace SylaVio {
 			}
 
 			/// <summary>
-			/// Returns a one-based button number, or 0 for a miss. Only the first two button
-			/// rectangles are checked, and their bounds are never assigned here, so they remain
-			/// zero.
+			/// Returns a one-based button number, or 0 for a miss, from the button rectangles that
+			/// Draw stored.
 			/// </summary>
 			public int TouchIsInRegion(TouchLocation touch) {
 				for( int i = 0; i < 2; i++ ) {
@@ -310,6 +309,11 @@ namespace SylaVio {
 
 				for( int i = 0; i < m_objButtons.Length; i++ ) {
 					objSpriteBatch.Draw(m_objButtons[i],new Rectangle(nStartX, 648 - m_objButtons[i].Height - 20, m_objButtons[i].Width, m_objButtons[i].Height), Color.White);
+					// TouchIsInRegion tests the rectangles drawn here.
+					m_nButtonX[i] = nStartX;
+					m_nButtonY[i] = 648 - m_objButtons[i].Height - 20;
+					m_nButtonW[i] = m_objButtons[i].Width;
+					m_nButtonH[i] = m_objButtons[i].Height;
 					nStartX += m_objButtons[i].Width + 20;
 				}
 

@@ -534,6 +534,11 @@ namespace SylaVio
             for (i = 0; i < m_objButtons.Length; i++)
             {
                 objSpriteBatch.Draw(m_objButtons[i], new Rectangle(y, 648 - m_objButtons[i].Height - 20, m_objButtons[i].Width, m_objButtons[i].Height), Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[i] = y;
+                m_nButtonY[i] = 648 - m_objButtons[i].Height - 20;
+                m_nButtonW[i] = m_objButtons[i].Width;
+                m_nButtonH[i] = m_objButtons[i].Height;
                 y += m_objButtons[i].Width + 20;
             }
             objSpriteBatch.Draw(m_objSlateTop, new Rectangle((Globals.ScreenWidth - m_objSlateTop.Width) / 2, 72, m_objSlateTop.Width, yEdge - 72), Color.White);

@@ -45,10 +45,10 @@ namespace SylaVio
         int m_nWaitToLaunchBall; // How long until we launch the ball
         Texture2D m_objBlueFelt;
         Texture2D[] m_objButtons = new Texture2D[2];
-        int[] m_nButtonX = new int[2];
-        int[] m_nButtonY = new int[2];
-        int[] m_nButtonW = new int[2];
-        int[] m_nButtonH = new int[2];
+        int[] m_nButtonX = new int[3];
+        int[] m_nButtonY = new int[3];
+        int[] m_nButtonW = new int[3];
+        int[] m_nButtonH = new int[3];
         int[] m_nPaddleX = new int[2];
         int[] m_nPaddleY = new int[2];
 
@@ -705,6 +705,11 @@ namespace SylaVio
                 objSpriteBatch.Draw(m_objButtons[i],
                     new Rectangle(nWhere, (648 - m_objButtons[i].Height - 20),
                     m_objButtons[i].Width, m_objButtons[i].Height), Color.White);
+                // TouchIsInRegion tests the rectangles drawn here.
+                m_nButtonX[i] = nWhere;
+                m_nButtonY[i] = 648 - m_objButtons[i].Height - 20;
+                m_nButtonW[i] = m_objButtons[i].Width;
+                m_nButtonH[i] = m_objButtons[i].Height;
                 nWhere = nWhere + m_objButtons[i].Width + 20;
             }
             DrawScores(objSpriteBatch);
