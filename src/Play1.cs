@@ -433,7 +433,7 @@ namespace SylaVio
 						{
 							m_bOKToShowDealerHoleCard = true;
 							SoundEffects.PlayCardGameSound(78);
-							AddToChipStack(m_nInsuranceBet);
+							AddToChipStack(m_nInsuranceBet * 3); // insurance pays 2:1 plus the stake
 						}
 						else if (m_nInsuranceBet > 0)
 						{
@@ -759,7 +759,7 @@ namespace SylaVio
 					}
 					// Chips move from the bankroll to the insurance pile from largest to smallest.
 					// nLoop counts the amount still to place. One pass places all the chips can make, so the
-					// loop ends after it; a rest they cannot make (say $1 with no $1 chips) stays unplaced.
+					// loop ends after it; a rest they cannot make (say $1 with no $1 chips) is not insured.
 					for (int nLoop = m_nInsuranceBet; nLoop > 0; )
 					{
 						while (nLoop >= 100 && m_nChipCount[3] > 0)
@@ -786,6 +786,7 @@ namespace SylaVio
 							m_nInsChipCount[0]++;
 							nLoop--;
 						}
+						m_nInsuranceBet -= nLoop;
 						break;
 					}
 					SoundEffects.PlayCardGameSound(157);
@@ -937,7 +938,7 @@ namespace SylaVio
 							if (m_nInsuranceBet > 0)
 							{
 								SoundEffects.PlayCardGameSound(78);
-								AddToChipStack(m_nInsuranceBet);
+								AddToChipStack(m_nInsuranceBet * 3); // 2:1 plus the stake
 							}
 							else
 							{
@@ -976,7 +977,7 @@ namespace SylaVio
 						else // two hands to evaluate
 						{
 							// m_nFirstHand adds up the net result over both split hands. Each loss
-							// counts -bet/2 and each win +bet. The sign only picks the closing
+							// counts -bet/2 and each win +bet/2. The sign only picks the closing
 							// sound.
 							int m_nFirstHand = 0;
 							// STAND off.
@@ -993,7 +994,7 @@ namespace SylaVio
 							}
 							else
 							{
-								m_nFirstHand = m_nCurrentBet;
+								m_nFirstHand = m_nCurrentBet / 2;
 								AddToChipStack(m_nCurrentBet);
 							}
 							nPlayerScore = EvaluateHand(m_nPlayerHand2, m_nPlayerCards2);
@@ -1007,7 +1008,7 @@ namespace SylaVio
 							}
 							else
 							{
-								m_nFirstHand += m_nCurrentBet;
+								m_nFirstHand += m_nCurrentBet / 2;
 								AddToChipStack(m_nCurrentBet);
 							}
 							if (m_nFirstHand == 0)
@@ -1322,7 +1323,7 @@ namespace SylaVio
 		/// <summary>
 		/// Draws the play buttons and records their hit boxes. A button that is not offered gets -1
 		/// coordinates and m_bPlayOK false. If it was selected, the selection falls back to Hit.
-		/// Double is hidden when the bankroll cannot match the bet.
+		/// Double and Split are hidden when the bankroll cannot match the bet.
 		/// </summary>
 		void DrawPlayButtons(SpriteBatch objSpriteBatch)
 		{
@@ -1335,7 +1336,7 @@ namespace SylaVio
 				m_nButtonX2[nLoop] = -1;
 				m_nButtonY2[nLoop] = -1;
 				m_bPlayOK[nLoop] = false;
-				if (nLoop == 2 && m_nCurrentBet > MoneyLeftInStack())
+				if (nLoop >= 2 && m_nCurrentBet > MoneyLeftInStack())
 				{
 					continue;
 				}

@@ -184,6 +184,35 @@ namespace Tests
         }
 
         [Theory]
+        // Player 10 and 7 against the dealer's 10 in the hole and ace up: A insures $2 of the $5
+        // bet, then Stand. The bet is lost, and the $2 comes back with $4 won.
+        [InlineData(5, 454)]
+        // With no $1 chip the $2 cannot be made of $5 chips: nothing is insured, nothing paid.
+        [InlineData(0, 445)]
+        public void InsuranceOnTheDealersBlackjackPaysTwoToOne(int nOnes, int nTotal)
+        {
+            GameRun.Play(Round(new[] { 21, 8, 5, 38 },
+                (Action<Game1>)(objGame => Get<int[]>(objGame, "m_nChipCount")[0] = nOnes), "a", "right", "a",
+                (Func<Game1, bool>)(objGame => !Get<bool>(objGame, "m_bPlayerPlayingHand") && !Get<bool>(objGame, "m_bDealerPlayingHand")),
+                (Action<Game1>)(objGame =>
+                {
+                    int[] nChips = Get<int[]>(objGame, "m_nChipCount");
+                    Assert.Equal(nTotal, nChips[0] + 5 * nChips[1] + 25 * nChips[2] + 100 * nChips[3]);
+                })));
+        }
+
+        [Fact]
+        public void SplitNeedsTheBankrollToMatchTheBet()
+        {
+            // A pair of 8s with $4 left against the $5 bet: right and down would reach Split, so
+            // the selection stays on Stand and A stands.
+            GameRun.Play(Round(new[] { 6, 8, 19, 31 },
+                (Action<Game1>)(objGame => GameRun.Set(GameRun.Screen(objGame), "m_nChipCount", new[] { 4, 0, 0, 0 })),
+                "right", "down", "a",
+                (Action<Game1>)(objGame => Assert.Equal(0, Get<int>(objGame, "m_nPlayerCards2")))));
+        }
+
+        [Theory]
         // Each split hand settles on its own $5: one lost and one won, or both pushed, leave the
         // stacks as they were before the bet. Pair of 8s, dealer 10 in the hole; the split deals
         // the next card to each hand.
