@@ -282,8 +282,7 @@ namespace SylaVio
 
             // determine the width of the string to display
             int nWidth = 0;
-            // Spaces are measured at the full width of 'c' here, while the drawing pass below
-            // advances them by only four fifths.
+            // Spaces are measured at the full width of 'c', as the drawing pass below advances them.
             for (int i = 0; i < strText.Length; i++)
             {
                 //get a character
@@ -310,7 +309,6 @@ namespace SylaVio
                 //get a character
                 char c = strText[i];
 
-                // A space here advances (33 * 4) / 5 = 26 pixels in integer arithmetic.
                 if (c != ' ')
                 {
                     // This is the same strip and slice selection as DrawString.
@@ -341,7 +339,7 @@ namespace SylaVio
                 else
                 {
                     // c will give us the width of a space
-                    x += (m_nLetterWidths[GetIndex('c')]*4)/5;
+                    x += m_nLetterWidths[GetIndex('c')];
                 }
             }
         }

@@ -37,6 +37,7 @@ namespace SylaVio
         static public void Stop()
         {
             MediaPlayer.Stop();
+            m_nSongPending = -1;
         } // End of Stop
 
         //---------------------------------------------------------------------------

@@ -675,7 +675,7 @@ namespace SylaVio
             {
                 // load a random puzzle image first time only
                 Random rnd = new Random();
-                this.m_nPuzzlePiece = rnd.Next(1, 8);
+                this.m_nPuzzlePiece = rnd.Next(1, 9);
             }
             else
             {

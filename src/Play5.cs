@@ -111,6 +111,8 @@ namespace SylaVio
             m_bEventsInProgress = false;
             m_nEventCounter = 0;
             m_bShowEventSquare = false;
+            // The first square of the round, with its own timers and phase 0.
+            CreateNextEvent();
 
             if (m_bShowingHelp)
             {

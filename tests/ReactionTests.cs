@@ -22,6 +22,25 @@ namespace Tests
         }
 
         [Fact]
+        public void XStartsEachRoundOnANewSquare()
+        {
+            // The first square shows inside the board, counted as the first; X in the middle of a
+            // square's long showing starts over on a new first square.
+            GameRun.Play(GameRun.Enter(5), "x",
+                (Func<Game1, bool>)(g => GameRun.Get<bool>(GameRun.Screen(g), "m_bShowEventSquare")),
+                (Action<Game1>)(g =>
+                {
+                    object objPlay = GameRun.Screen(g);
+                    Assert.Equal(1, GameRun.Get<int>(objPlay, "m_nEventCounter"));
+                    Assert.True(GameRun.Get<int>(objPlay, "m_nEventX") >= GameRun.Get<int>(objPlay, "m_nRetBoundsLeft"));
+                    GameRun.Set(objPlay, "m_nEventCounter", 5);
+                    GameRun.Set(objPlay, "m_nEventTimeShowTime", 100000);
+                }),
+                "x",
+                (Action<Game1>)(g => Assert.Equal(1, GameRun.Get<int>(GameRun.Screen(g), "m_nEventCounter"))));
+        }
+
+        [Fact]
         public void XStartsAndAShotOnTheSquareScoresWithABurstUntilGameOver()
         {
             int nParticles = 0;
