@@ -154,11 +154,11 @@ namespace SylaVio
         public void NextBallInSequence()
         {
             ++m_nBallIndex;
-            // The limit is the frame count, not a texture index, so this compares a texture index
-            // against 2 or 4 and resets it to texture 0.
-            if (m_nBallIndex >= m_nBallFrames[m_nInitialBallIndex])
+            // The type's textures start at type * 2 and run for its frame count, then wrap to
+            // its first.
+            if (m_nBallIndex >= m_nInitialBallIndex * 2 + m_nBallFrames[m_nInitialBallIndex])
             {
-                m_nBallIndex = 0;
+                m_nBallIndex = m_nInitialBallIndex * 2;
             }
         }
 
@@ -202,8 +202,8 @@ namespace SylaVio
 
         public bool MakeBounceSound(Fixture fixtureA, Fixture fixtureB, FarseerPhysics.Dynamics.Contacts.Contact contact)
         {
-            // Category 3 fixtures are targets; only FixtureA is checked.
-            if (contact.FixtureA.CollisionCategories == Category.Cat3)
+            // Category 3 fixtures are targets, on either side of the contact.
+            if (contact.FixtureA.CollisionCategories == Category.Cat3 || contact.FixtureB.CollisionCategories == Category.Cat3)
             {
                 // The splash plays once, on the first target contact.
                 if (!m_bTargetHit) SoundEffects.PlayExplosionForSplash();
@@ -266,19 +266,18 @@ namespace SylaVio
             if (!m_bActive) return;
             m_nBallTime += gameTime.ElapsedGameTime.Milliseconds;
             m_nBounceTime += gameTime.ElapsedGameTime.Milliseconds;
-            // Texture 4 is the only index handled as the multi-frame cloud branch.
-            if (m_nBallIndex == 4)
+            // Type 4, the four-frame cloud, steps through its frames.
+            if (m_nInitialBallIndex == 4)
             {
                 if (m_nBallTime >= 500)
                 {
                     m_nBallTime = 0;
                     //Cloud
 
-                    int temp = m_nBallIndex - m_nInitialBallIndex;
+                    int temp = m_nBallIndex - m_nInitialBallIndex * 2;
                     ++temp;
-                    // Masking with 0xFFF8 clears the low three bits; e.g. with type 2 at index 4,
-                    // temp goes 2, 3, then 0, giving index 4 again.
-                    temp &= 0xFFF8;
+                    // Masking with 3 wraps the frame 0, 1, 2, 3, 0 over the type's four textures.
+                    temp &= 3;
 
                     m_nBallIndex = m_nInitialBallIndex * 2 + temp;
                 }

@@ -125,6 +125,9 @@ namespace SylaVio
             // Hitting the target also relocates the target ball. The second search below then
             // keeps the new ball at least 45 px clear of the target's new spot.
             m_objBalls[0].Position = pos;
+            // With every ball slot taken the target only moves; no new ball is added.
+            if (m_nBallCount == m_objBalls.Length)
+                return;
             FindOpenSpace(ref x, ref y);
 
             // % and * share precedence, so this is 1 + (n % 5) * 2, which gives only the odd

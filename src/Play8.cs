@@ -426,15 +426,14 @@ namespace SylaVio
             }
             m_nBounceTime += objGameTime.ElapsedGameTime.Milliseconds;
             m_nBallTime += objGameTime.ElapsedGameTime.Milliseconds;
-            m_nBounceTime += objGameTime.ElapsedGameTime.Milliseconds;
 
-            if (m_nBallIndex == 4)
+            if (m_nInitialBallIndex == 4)
             {
                 if (m_nBallTime >= 500)
                 {
                     m_nBallTime = 0;
-                    int nrel = m_nBallIndex - m_nInitialBallIndex;
-                    nrel = (nrel + 1) & 0xfff8;
+                    int nrel = m_nBallIndex - m_nInitialBallIndex * 2;
+                    nrel = (nrel + 1) & 0x3;
                     m_nBallIndex = (m_nInitialBallIndex * 2) + nrel;
                 }
             }

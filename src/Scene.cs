@@ -624,9 +624,7 @@ namespace SylaVio
                     new Vector2((nX + nWidth / 2) / Globals.MeterInPixels, (nY + nHeight / 2) / Globals.MeterInPixels));
                 m_objBodies[nI].IsStatic = true;
                 m_objBodies[nI].Restitution = m_fRestitution[nIndex]; // Adjust Added bounce amount 0.9 = 90 %
-                // Friction is always 0.2 here, so the values in m_fFriction are never applied to
-                // beams; only the restitution table is read.
-                m_objBodies[nI].Friction = 0.2f;
+                m_objBodies[nI].Friction = m_fFriction[nIndex];
                 m_objBodies[nI].CollisionCategories = Category.Cat2;
             }
             
@@ -962,11 +960,10 @@ namespace SylaVio
                 for (int nI = 0; nI < m_nActiveCrates.Length / 3; nI++)
                 {
                     int nCrateIndex = m_nActiveCrates[nI * 3];
-                    // Crate sprites follow their moving bodies but are drawn with zero rotation,
-                    // so a tipped crate still appears upright.
+                    // Crate sprites follow their moving bodies and turn with them.
                     Vector2 position = m_objCrateBodies[nI].Position * Globals.MeterInPixels;
                     Vector2 origin = new Vector2(m_objCrates[nCrateIndex].Width / 2f, m_objCrates[nCrateIndex].Height / 2f);
-                    spriteBatch.Draw(m_objCrates[nCrateIndex], position, null, Color.White, 0f, origin, 1f, SpriteEffects.None, 0);
+                    spriteBatch.Draw(m_objCrates[nCrateIndex], position, null, Color.White, m_objCrateBodies[nI].Rotation, origin, 1f, SpriteEffects.None, 0);
                 }
             }
 

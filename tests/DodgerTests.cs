@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using FarseerPhysics.Dynamics;
+using FarseerPhysics.Factories;
 using Microsoft.Xna.Framework;
 using SylaVio;
 using Xunit;
@@ -75,6 +76,28 @@ namespace Tests
             Vector2 vReticle = Pixels(GameRun.Get<Body>(objDodger, "m_objReticleBall"));
             foreach (Body objBall in GameRun.Get<Body[]>(objDodger, "m_objBalls").Take(2))
                 Assert.True(Vector2.Distance(Pixels(objBall), vReticle) >= 45);
+        }
+
+        [Fact]
+        public void TouchingTheTargetWithEverySlotFilledScoresWithoutANewBall()
+        {
+            // The 29 slots after the target hold balls parked in the slate's top left corner.
+            Action<Game1> objFill = g =>
+            {
+                object objDodger = GameRun.Screen(g);
+                Body[] objBalls = GameRun.Get<Body[]>(objDodger, "m_objBalls");
+                Vector2 vCorner = new Vector2(GameRun.Get<int>(objDodger, "m_nRetBoundsLeft"),
+                    GameRun.Get<int>(objDodger, "m_nRetBoundsTop")) / Globals.MeterInPixels;
+                for (int i = 1; i < objBalls.Length; i++)
+                    objBalls[i] = BodyFactory.CreateCircle(Globals.world, 0.1f, 1f, vCorner);
+                GameRun.Set(objDodger, "m_nBallCount", objBalls.Length);
+                objBalls[0].Position = GameRun.Get<Body>(objDodger, "m_objReticleBall").Position;
+            };
+            Game1 objGame = GameRun.Play(GameRun.Enter(7), "x", "wait 5", objFill, "wait 2");
+            object objDodger = GameRun.Screen(objGame);
+            Assert.Equal(30, GameRun.Get<int>(objDodger, "m_nBallCount"));
+            Assert.True(GameRun.Get<int>(objDodger, "m_nScore") >= 40 + 30 * 5);
+            Assert.Equal(String.Empty, GameRun.Get<string>(objDodger, "m_strGameOver"));
         }
 
         /// <summary>
