@@ -86,13 +86,11 @@ namespace FarseerPhysics.Dynamics
 
         public BodyType BodyType
         {
-            get { return (BodyType)Inner.BodyType; }
             set { Inner.BodyType = (Aether.BodyType)value; }
         }
 
         public bool IsStatic
         {
-            get { return Inner.BodyType == Aether.BodyType.Static; }
             set { Inner.BodyType = value ? Aether.BodyType.Static : Aether.BodyType.Dynamic; }
         }
 
@@ -125,13 +123,11 @@ namespace FarseerPhysics.Dynamics
 
         public float Mass
         {
-            get { return Inner.Mass; }
             set { Inner.Mass = value; }
         }
 
         public bool IgnoreGravity
         {
-            get { return Inner.IgnoreGravity; }
             set { Inner.IgnoreGravity = value; }
         }
 

@@ -95,7 +95,7 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     public class SignedInGamer
     {
-        public string Gamertag { get; internal set; }
+        public string Gamertag { get; }
         public GamerPrivileges Privileges { get; } = new GamerPrivileges();
 
         public GamerProfile GetProfile()
