@@ -82,20 +82,20 @@ namespace SylaVio
                 xf = (float)Math.Cos(10f * 3.14f / 180f) * (v / 5f);
             else if (level == 1)
             {
-                int nSpeedPercent;
+                int nSpeedDivisor;
                 do
                 {
                     // The value is 4..7 and only 4 or 5 pass, so at level 1 xf is about 2.27 or
                     // 1.81.
-                    nSpeedPercent = (rand.Next() & 3) + 4;
-                } while (nSpeedPercent < 3 || nSpeedPercent > 5);
-                xf = (float)Math.Cos(25 * 3.14 / 180.0) * (v / nSpeedPercent);
+                    nSpeedDivisor = (rand.Next() & 3) + 4;
+                } while (nSpeedDivisor < 3 || nSpeedDivisor > 5);
+                xf = (float)Math.Cos(25 * 3.14 / 180.0) * (v / nSpeedDivisor);
             }
             else
             {
                 // Divisor is 3..6, giving xf from about 2.73 down to 1.37 at level 2 and above.
-                int nSpeedPercent = (rand.Next() & 3) + 3;
-                xf = (float)Math.Cos(35 * 3.14 / 180.0) * (v / nSpeedPercent);
+                int nSpeedDivisor = (rand.Next() & 3) + 3;
+                xf = (float)Math.Cos(35 * 3.14 / 180.0) * (v / nSpeedDivisor);
             }
 
             // A clay launched from the right half flies toward the left.

@@ -48,9 +48,9 @@ namespace SylaVio
             Components.Add(new Microsoft.Xna.Framework.GamerServices.GamerServicesComponent(this)); // required even if you don't use it in 3.1
 
             m_objGame = this;
-            SpriteBatchRenderer nRen = new SpriteBatchRenderer();
-            nRen.GraphicsDeviceService = graphics;
-            Globals.Renderer = nRen;
+            SpriteBatchRenderer objRenderer = new SpriteBatchRenderer();
+            objRenderer.GraphicsDeviceService = graphics;
+            Globals.Renderer = objRenderer;
             Globals.Effect = new ParticleEffect();
 
             // Gravity of 20 units pointing down the screen. The physics games replace this world

@@ -16,10 +16,10 @@ namespace SylaVio
     class Insurance
     {
         public static bool Show = false;
-        static Texture2D m_objConfirmQuit;
+        static Texture2D m_objInsurance;
         public static void Load(ContentManager objContentManager)
         {
-            m_objConfirmQuit = objContentManager.Load<Texture2D>("Blackjack\\Insurance");
+            m_objInsurance = objContentManager.Load<Texture2D>("Blackjack\\Insurance");
         }
 
         static bool m_bPressedA = false;
@@ -29,11 +29,11 @@ namespace SylaVio
         {
             if (!Show)
                 return;
-            int nWidth = m_objConfirmQuit.Width;
-            int nHeight = m_objConfirmQuit.Height;
+            int nWidth = m_objInsurance.Width;
+            int nHeight = m_objInsurance.Height;
             int nX = (Globals.ScreenWidth - nWidth) / 2;
             int nY = (Globals.ScreenHeight - nHeight) / 2;
-            objSpriteBatch.Draw(m_objConfirmQuit, new Rectangle(nX, nY, nWidth, nHeight), Color.White);
+            objSpriteBatch.Draw(m_objInsurance, new Rectangle(nX, nY, nWidth, nHeight), Color.White);
         }
         /// <summary>
         /// Does nothing unless Show is set. Hiding on release stops the same press from reaching

@@ -700,14 +700,14 @@ namespace SylaVio
 		/// <summary>
 		/// Blackjack is exactly two cards: an ace (rank 12) and a 10, J, Q or K (ranks 8-11).
 		/// </summary>
-		bool IsBlackjack(int[] m_nHand, int m_nCards)
+		bool IsBlackjack(int[] nHand, int nCards)
 		{
-			if (m_nCards > 2) // can only be blackjack with 2 cards
+			if (nCards > 2) // can only be blackjack with 2 cards
 			{
 				return false;
 			}
-			int n1 = m_nHand[0] % 13;
-			int n2 = m_nHand[1] % 13;
+			int n1 = nHand[0] % 13;
+			int n2 = nHand[1] % 13;
 			if (n1 == n2) // can't be blackjack with 2 values that are the same
 			{
 				return false;
@@ -976,10 +976,10 @@ namespace SylaVio
 						}
 						else // two hands to evaluate
 						{
-							// m_nFirstHand adds up the net result over both split hands. Each loss
+							// nNetResult adds up the net result over both split hands. Each loss
 							// counts -bet/2 and each win +bet/2. The sign only picks the closing
 							// sound.
-							int m_nFirstHand = 0;
+							int nNetResult = 0;
 							// STAND off.
 							// each hand settles on its own half of the bet: a bust loses, a push returns
 							// the half, a win returns double the half (m_nCurrentBet)
@@ -990,11 +990,11 @@ namespace SylaVio
 							}
 							else if (nDealerScore > nPlayerScore || nPlayerScore > 21)
 							{
-								m_nFirstHand = -(m_nCurrentBet / 2);
+								nNetResult = -(m_nCurrentBet / 2);
 							}
 							else
 							{
-								m_nFirstHand = m_nCurrentBet / 2;
+								nNetResult = m_nCurrentBet / 2;
 								AddToChipStack(m_nCurrentBet);
 							}
 							nPlayerScore = EvaluateHand(m_nPlayerHand2, m_nPlayerCards2);
@@ -1004,18 +1004,18 @@ namespace SylaVio
 							}
 							else if (nDealerScore > nPlayerScore || nPlayerScore > 21)
 							{
-								m_nFirstHand += -(m_nCurrentBet / 2);
+								nNetResult += -(m_nCurrentBet / 2);
 							}
 							else
 							{
-								m_nFirstHand += m_nCurrentBet / 2;
+								nNetResult += m_nCurrentBet / 2;
 								AddToChipStack(m_nCurrentBet);
 							}
-							if (m_nFirstHand == 0)
+							if (nNetResult == 0)
 							{
 								SoundEffects.PlayCardGameSound(5);
 							}
-							else if (m_nFirstHand < 0)
+							else if (nNetResult < 0)
 							{
 								SoundEffects.PlayCardGameSound(4);
 								AddToChipStack(0);

@@ -931,7 +931,7 @@ namespace SylaVio
             int nRow = -1;
             int nCol = -1;
             int nSquare = -1;
-            SourceIndex(nNumber, ref nCol, ref nRow, ref nSquare);
+            SourceIndex(nNumber, ref nRow, ref nCol, ref nSquare);
 
             int nIndex = -1;
             int nDestRow = -1;
@@ -968,26 +968,26 @@ namespace SylaVio
             int nDestRow = -1;
             int nDestCol = -1;
 
-            DestIndex(ref nDestCol, ref nDestRow, ref nIndex);
+            DestIndex(ref nDestRow, ref nDestCol, ref nIndex);
 
             // this determines which direction we are moving
             this.m_nXDir = this.m_nYDir = 0;
-            if (nRow < nDestCol)
+            if (nRow < nDestRow)
             {
                 // we are moving down
                 this.m_nYDir = 10;
             }
-            else if (nRow > nDestCol)
+            else if (nRow > nDestRow)
             {
                 // we are moving up
                 this.m_nYDir = -10;
             }
-            else if (nCol < nDestRow)
+            else if (nCol < nDestCol)
             {
                 // we are moving to the right
                 this.m_nXDir = 10;
             }
-            else if (nCol > nDestRow)
+            else if (nCol > nDestCol)
             {
                 // we are moving to the left
                 this.m_nXDir = -10;

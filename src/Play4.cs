@@ -469,13 +469,13 @@ namespace SylaVio
             }
             // Moves are applied to a copy and clamped at the grid edges, and each direction steps
             // once per press.
-            int nOldSquare = m_nSelectedSquare;
-            int nOldRow = nOldSquare / 6;
-            int nOldCol = nOldSquare % 6;
+            int nNewSquare = m_nSelectedSquare;
+            int nOldRow = nNewSquare / 6;
+            int nOldCol = nNewSquare % 6;
             if (GamePadUpAndDown.IsItDown())
             {
                 if (!m_bPressedDown && nOldRow < 2)
-                    nOldSquare += 6;
+                    nNewSquare += 6;
                 m_bPressedDown = true;
             }
             else
@@ -483,7 +483,7 @@ namespace SylaVio
             if (GamePadUpAndDown.IsItUp())
             {
                 if (!m_bPressedUp && nOldRow > 0)
-                    nOldSquare -= 6;
+                    nNewSquare -= 6;
                 m_bPressedUp = true;
             }
             else
@@ -491,7 +491,7 @@ namespace SylaVio
             if (GamePadUpAndDown.IsItLeft())
             {
                 if (!m_bPressedLeft && nOldCol > 0)
-                    nOldSquare -= 1;
+                    nNewSquare -= 1;
                 m_bPressedLeft = true;
             }
             else
@@ -499,12 +499,12 @@ namespace SylaVio
             if (GamePadUpAndDown.IsItRight())
             {
                 if (!m_bPressedRight && nOldCol < 5)
-                    nOldSquare += 1;
+                    nNewSquare += 1;
                 m_bPressedRight = true;
             }
             else
                 m_bPressedRight = false;
-            m_nSelectedSquare = nOldSquare;
+            m_nSelectedSquare = nNewSquare;
             return 0;
         }
 
@@ -521,17 +521,17 @@ namespace SylaVio
             for (c = 0; c < m_objButtons.Length; c++)
                 nTotalButtonWidth += m_objButtons[c].Width;
             nTotalButtonWidth += (m_objButtons.Length - 1) * 20;
-            int nButtonX = Globals.ScreenWidth / 2;
-            int nButtonWidth = nButtonX - nTotalButtonWidth / 2;
+            int nScreenMidPoint = Globals.ScreenWidth / 2;
+            int nButtonLeft = nScreenMidPoint - nTotalButtonWidth / 2;
             for (c = 0; c < m_objButtons.Length; c++)
             {
-                objSpriteBatch.Draw(m_objButtons[c], new Rectangle(nButtonWidth, 648 - m_objButtons[c].Height - 20, m_objButtons[c].Width, m_objButtons[c].Height), Color.White);
+                objSpriteBatch.Draw(m_objButtons[c], new Rectangle(nButtonLeft, 648 - m_objButtons[c].Height - 20, m_objButtons[c].Width, m_objButtons[c].Height), Color.White);
                 // TouchIsInRegion tests the rectangles drawn here.
-                m_nButtonX[c] = nButtonWidth;
+                m_nButtonX[c] = nButtonLeft;
                 m_nButtonY[c] = 648 - m_objButtons[c].Height - 20;
                 m_nButtonW[c] = m_objButtons[c].Width;
                 m_nButtonH[c] = m_objButtons[c].Height;
-                nButtonWidth += m_objButtons[c].Width + 20;
+                nButtonLeft += m_objButtons[c].Width + 20;
             }
             int nInstructionY = 75;
 

@@ -530,19 +530,19 @@ namespace SylaVio
             // The buttons are centred as a row with 20 px gaps between them.
             nButtonWidths += (m_objButtons.Length - 1) * 20;
             int x = Globals.ScreenWidth / 2;
-            int y = x - nButtonWidths / 2;
+            int nLeft = x - nButtonWidths / 2;
             // The bottom edge of the slate sits 10 px above the buttons, which are 20 px up from y
             // = 648.
             int yEdge = 648 - m_objButtons[0].Height - 20 - 10;
             for (i = 0; i < m_objButtons.Length; i++)
             {
-                objSpriteBatch.Draw(m_objButtons[i], new Rectangle(y, 648 - m_objButtons[i].Height - 20, m_objButtons[i].Width, m_objButtons[i].Height), Color.White);
+                objSpriteBatch.Draw(m_objButtons[i], new Rectangle(nLeft, 648 - m_objButtons[i].Height - 20, m_objButtons[i].Width, m_objButtons[i].Height), Color.White);
                 // TouchIsInRegion tests the rectangles drawn here.
-                m_nButtonX[i] = y;
+                m_nButtonX[i] = nLeft;
                 m_nButtonY[i] = 648 - m_objButtons[i].Height - 20;
                 m_nButtonW[i] = m_objButtons[i].Width;
                 m_nButtonH[i] = m_objButtons[i].Height;
-                y += m_objButtons[i].Width + 20;
+                nLeft += m_objButtons[i].Width + 20;
             }
             objSpriteBatch.Draw(m_objSlateTop, new Rectangle((Globals.ScreenWidth - m_objSlateTop.Width) / 2, 72, m_objSlateTop.Width, yEdge - 72), Color.White);
             // The reticle bounds are recomputed on every draw from the slate and reticle sizes.

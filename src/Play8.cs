@@ -194,37 +194,37 @@ namespace SylaVio
         {
             m_nBounceCount = 0;
             Random r = new Random();
-            float ny = 0f;
-            float nx = 0f;
+            float fX = 0f;
+            float fY = 0f;
             if (m_nBallCounter < 5)
             {
-                ny = 1f;
-                nx = 0.25f;
+                fX = 1f;
+                fY = 0.25f;
             }
             else if (m_nBallCounter < 10)
             {
-                ny = 1.25f;
-                nx = 0.3f;
+                fX = 1.25f;
+                fY = 0.3f;
             }
             else if (m_nBallCounter < 15)
             {
-                ny = 1.5f;
-                nx = 0.35f;
+                fX = 1.5f;
+                fY = 0.35f;
             }
             else
             {
-                ny = 1.75f;
-                nx = 0.40f;
+                fX = 1.75f;
+                fY = 0.40f;
             }
             if ((r.Next() & 0x1) == 0)
             {
-                ny = -ny;
+                fX = -fX;
             }
             if ((r.Next() & 0x1) == 0)
             {
-                nx = -nx;
+                fY = -fY;
             }
-            m_objBall.ApplyLinearImpulse(new Vector2(ny, nx));
+            m_objBall.ApplyLinearImpulse(new Vector2(fX, fY));
             SoundEffects.PlayBallStart();
         }
 
@@ -729,9 +729,9 @@ namespace SylaVio
         {
             int nWidth = m_objSlateTop.Width;
             int nHeight = m_objSlateTop.Height;
-            int x1 = (Globals.ScreenHeight - nHeight) / 2;
-            BitmapFont.DrawString(objSpriteBatch, 250, x1 - 20, string.Format("Human:{0}", m_nScore[0]));
-            BitmapFont.DrawRightAlignedString(objSpriteBatch, 1030, x1 - 20, string.Format("Computer:{0}", m_nScore[1]));
+            int ny = (Globals.ScreenHeight - nHeight) / 2;
+            BitmapFont.DrawString(objSpriteBatch, 250, ny - 20, string.Format("Human:{0}", m_nScore[0]));
+            BitmapFont.DrawRightAlignedString(objSpriteBatch, 1030, ny - 20, string.Format("Computer:{0}", m_nScore[1]));
         }
 
 
