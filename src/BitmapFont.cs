@@ -83,17 +83,17 @@ namespace SylaVio
             int i = 0;
             if (c >= 'A' && c <= 'Z')
             {
-                i = (int)(c - 'A');
+                i = c - 'A';
             }
             else if (c >= 'a' && c <= 'z')
             {
                 // Lower case follows the 26 capitals. For example, 'c' gives 2 + 26 = 28.
-                i = (int)(c - 'a' + 26);
+                i = c - 'a' + 26;
             }
             else if ( c >= '0' && c <= '9' )
             {
                 // Digits 1-9 map to 52-60, but the table lists 0 after 9, so '0' is moved to 61.
-                i = (int)( c - '0' + 51);
+                i = c - '0' + 51;
                 if ( c == '0' )
                 {
                     i = 61;

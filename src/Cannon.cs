@@ -171,7 +171,7 @@ namespace SylaVio
             int dx = (int)(1.0f * x);
             // If x is 0 the division gives infinity or NaN; infinity clamps to PI/2, while NaN
             // fails both comparisons and passes through unchanged.
-            double rotation = Math.Atan((double)dy / (double)dx);
+            double rotation = Math.Atan(dy / (double)dx);
             double max = MathHelper.PiOver2;
             if (rotation < 0) rotation = 0;
             else if (rotation > max) rotation = max;

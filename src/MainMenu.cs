@@ -187,8 +187,7 @@ namespace SylaVio
             // read while one is up.
             if (ConfirmQuit.Show)
             {
-                int nConfirmResult = ConfirmQuit.Update(objGameTime);
-                if (nConfirmResult == 1) return 100;
+                if (ConfirmQuit.Update(objGameTime) == 1) return 100;
                 return 0;
             }
 

@@ -271,19 +271,19 @@ namespace SylaVio
 		/// </summary>
 		int TouchOnChipStack(TouchLocation touch)
 		{
-			if (touch.Position.X < 4 * ((int)m_objChips[0].Width + 3+nExtraWidth) &&
+			if (touch.Position.X < 4 * (m_objChips[0].Width + 3+nExtraWidth) &&
 				touch.Position.Y > Globals.ScreenHeight - m_objChips[0].Height - 50 - 47-40)
 			{
 				// find which chip stack was touched
-				if (touch.Position.X < (int)m_objChips[0].Width + 2+nExtraWidth)
+				if (touch.Position.X < m_objChips[0].Width + 2+nExtraWidth)
 				{
 					return 1;
 				}
-				else if (touch.Position.X < (int)m_objChips[0].Width * 2 + 5+nExtraWidth*2)
+				else if (touch.Position.X < m_objChips[0].Width * 2 + 5+nExtraWidth*2)
 				{
 					return 2;
 				}
-				else if (touch.Position.X < (int)m_objChips[0].Width *3 + 8+nExtraWidth*3)
+				else if (touch.Position.X < m_objChips[0].Width *3 + 8+nExtraWidth*3)
 				{
 					return 3;
 				}
@@ -1261,18 +1261,18 @@ namespace SylaVio
 				if (nLoop == 0 && !m_bOKToShowDealerHoleCard)
 				{
 					objSpriteBatch.Draw(m_objBacks[m_nCardBack],
-							new Rectangle(y, x, (int)m_objBacks[m_nCardBack].Width * 3 / 2, (int)m_objBacks[m_nCardBack].Height * 3 / 2),
+							new Rectangle(y, x, m_objBacks[m_nCardBack].Width * 3 / 2, m_objBacks[m_nCardBack].Height * 3 / 2),
 						Color.White);
 				}
 				else
 				{
 					objSpriteBatch.Draw(m_objCards[m_nDealerHand[nLoop]],
-						new Rectangle(y, x, (int)m_objCards[m_nDealerHand[nLoop]].Width * 3 / 2, (int)m_objCards[m_nDealerHand[nLoop]].Height * 3 / 2),
+						new Rectangle(y, x, m_objCards[m_nDealerHand[nLoop]].Width * 3 / 2, m_objCards[m_nDealerHand[nLoop]].Height * 3 / 2),
 						Color.White);
 				}
 				// Cards are drawn at 1.5 times their size and overlap, with a step of 3/4 of the
 				// back's width.
-				y += (int)m_objBacks[0].Width * 3 / 4;
+				y += m_objBacks[0].Width * 3 / 4;
 			}
 			nYCard = Globals.ScreenHeight / 2;
 			x = nYCard;
@@ -1282,9 +1282,9 @@ namespace SylaVio
 				for (int nLoop = 0; nLoop < m_nPlayerCards1; nLoop++)
 				{
 					objSpriteBatch.Draw(m_objCards[m_nPlayerHand1[nLoop]],
-						new Rectangle(y, x, (int)m_objCards[m_nPlayerHand1[nLoop]].Width * 3 / 2, (int)m_objCards[m_nPlayerHand1[nLoop]].Height * 3 / 2),
+						new Rectangle(y, x, m_objCards[m_nPlayerHand1[nLoop]].Width * 3 / 2, m_objCards[m_nPlayerHand1[nLoop]].Height * 3 / 2),
 						Color.White);
-					y += (int)m_objBacks[0].Width * 3 / 4;
+					y += m_objBacks[0].Width * 3 / 4;
 				}
 			}
 			else
@@ -1293,7 +1293,7 @@ namespace SylaVio
 				for (int nLoop = 0; nLoop < m_nPlayerCards1; nLoop++)
 				{
 					objSpriteBatch.Draw(m_objCards[m_nPlayerHand1[nLoop]],
-							new Rectangle(y, x, (int)m_objCards[m_nPlayerHand1[nLoop]].Width*3/2, (int)m_objCards[m_nPlayerHand1[nLoop]].Height*3/2),
+							new Rectangle(y, x, m_objCards[m_nPlayerHand1[nLoop]].Width*3/2, m_objCards[m_nPlayerHand1[nLoop]].Height*3/2),
 						Color.White);
 					// The green arrow marks the split hand now being played.
 					if (nLoop == 0 && m_nWhichSplit == 0)
@@ -1302,13 +1302,13 @@ namespace SylaVio
 							new Rectangle(y - m_objGreenArrow.Width/2, x, m_objGreenArrow.Width/2, m_objGreenArrow.Height/2),
 							Color.White);
 					}
-					y += (int)m_objBacks[0].Width * 3 / 4;
+					y += m_objBacks[0].Width * 3 / 4;
 				}
 				y = Globals.ScreenWidth / 2 + 50;
 				for (int nLoop = 0; nLoop < m_nPlayerCards2; nLoop++)
 				{
 					objSpriteBatch.Draw(m_objCards[m_nPlayerHand2[nLoop]],
-						new Rectangle(y, x, (int)m_objCards[m_nPlayerHand2[nLoop]].Width * 3 / 2, (int)m_objCards[m_nPlayerHand2[nLoop]].Height * 3 / 2),
+						new Rectangle(y, x, m_objCards[m_nPlayerHand2[nLoop]].Width * 3 / 2, m_objCards[m_nPlayerHand2[nLoop]].Height * 3 / 2),
 						Color.White);
 					if (nLoop == 0 && m_nWhichSplit == 1)
 					{
@@ -1316,7 +1316,7 @@ namespace SylaVio
 							new Rectangle(y - m_objGreenArrow.Width/2, x, m_objGreenArrow.Width/2, m_objGreenArrow.Height/2),
 							Color.White);
 					}
-					y += (int)m_objBacks[0].Width * 3 / 4;
+					y += m_objBacks[0].Width * 3 / 4;
 				}
 			}
 		}
@@ -1329,8 +1329,8 @@ namespace SylaVio
 		{
 			int nXButton = Globals.ScreenWidth / 2 + 110;
 			int nYButton = Globals.ScreenHeight / 2 - 140;
-			int nWButtonSpace = (int)m_objPlayButtons[0].Width + 20;
-			int nHButtonSpace = (int)m_objPlayButtons[0].Height + 30;
+			int nWButtonSpace = m_objPlayButtons[0].Width + 20;
+			int nHButtonSpace = m_objPlayButtons[0].Height + 30;
 			for (int nLoop = 0; nLoop < 4; nLoop++) // 4 possible buttons
 			{
 				m_nButtonX2[nLoop] = -1;
@@ -1362,8 +1362,8 @@ namespace SylaVio
 				objSpriteBatch.Draw(m_objPlayButtons[nLoop],
 					new Rectangle(nX, nY, nWButtonSpace, nHButtonSpace),
 				Color.White);
-				m_nButtonX2[nLoop] = (int)nX;
-				m_nButtonY2[nLoop] = (int)nY;
+				m_nButtonX2[nLoop] = nX;
+				m_nButtonY2[nLoop] = nY;
 				m_nButtonW2[nLoop] = nWButtonSpace;
 				m_nButtonH2[nLoop] = nHButtonSpace;
 				if (nLoop == m_nSelectedPlay)
@@ -1382,7 +1382,7 @@ namespace SylaVio
 		{
 			for (int nLoop = 0; nLoop < 4; nLoop++)
 			{
-				int x = xo + nLoop * ((int)m_objChips[3 - nLoop].Width + 3);
+				int x = xo + nLoop * (m_objChips[3 - nLoop].Width + 3);
 				int y = yo;
 				for (int nLoop2 = 0; nLoop2 < nChipCount[3 - nLoop]; nLoop2++)
 				{
@@ -1404,7 +1404,7 @@ namespace SylaVio
 		{
 			for (int nLoop = 0; nLoop < 4; nLoop++)
 			{
-				int x = xo + nLoop * ((int)m_objChips[3 - nLoop].Width + 3 + nExtraWidth);
+				int x = xo + nLoop * (m_objChips[3 - nLoop].Width + 3 + nExtraWidth);
 				int y = yo;
 				for (int nLoop2 = 0; nLoop2 < nChipCount[3 - nLoop]; nLoop2++)
 				{

@@ -504,7 +504,7 @@ namespace SylaVio
             }
             if (Scene.TextTime >= 5000 || Scene.SceneIndex > 3)
             {
-                BitmapFont.DrawString(spriteBatch, 700, 72, "Level:" + ((int)Scene.SceneIndex + 1));
+                BitmapFont.DrawString(spriteBatch, 700, 72, "Level:" + (Scene.SceneIndex + 1));
             }
 
             if (m_nBalloonY > 0)

@@ -445,8 +445,7 @@ namespace SylaVio
             // metres for the physics world.
             if (nOrigX != m_nRetX || nOrigY != m_nRetY)
             {
-                Vector2 pos2 = new Vector2((float)m_nRetX / Globals.MeterInPixels, (float)m_nRetY / Globals.MeterInPixels);
-                m_objReticleBall.Position = pos2;
+                m_objReticleBall.Position = new Vector2(m_nRetX / Globals.MeterInPixels, m_nRetY / Globals.MeterInPixels);
             }
             return (0);
         }

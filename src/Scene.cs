@@ -932,10 +932,9 @@ namespace SylaVio
             for (int nI = 0; nI < nQty; nI++)
             {
                int nIndex = m_nBeamSpecs[m_nBeamSpecIndex + 2 + (nI * 3)];
-               int nJ = nI;
                 // Platforms are drawn at their body positions, the centre, so the origin is set to
                 // half the texture size to match.
-                Vector2 position = m_objBodies[nJ].Position * Globals.MeterInPixels;
+                Vector2 position = m_objBodies[nI].Position * Globals.MeterInPixels;
                 int nWidth = m_objBeams[nIndex].Width;
                 int nHeight = m_objBeams[nIndex].Height;
                 Vector2 origin = new Vector2(nWidth / 2f, nHeight / 2f);                
